@@ -1,0 +1,592 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Diagnostics;
+using System.Threading;
+using System.Threading.Tasks;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Collections.Generic;
+
+using LogClient;
+using LogClientInterface;
+using LogClientInterface.Models;
+
+using Updater;
+
+namespace SyvoTor
+{
+    public partial class frmLauncherMain : global::System.Windows.Forms.Form
+    {
+        // Private Class members
+        private List<String> commandLineArgs;
+        private UpdateManager updateManager;
+
+        private ILogClient logClient;
+
+        // Class constructor  
+        public frmLauncherMain()
+        {           
+            InitializeComponent();
+
+            commandLineArgs = new List<String>(Environment.GetCommandLineArgs());
+
+            InitializeLauncher();
+        }
+
+        private void InitializeLauncher()
+        {
+            updateManager = new UpdateManager();
+            
+            if (!global::System.IO.Directory.Exists(updateManager.InstallDirectory))
+            {
+                global::System.IO.Directory.CreateDirectory(updateManager.InstallDirectory);    
+            }
+            
+            logClient = new FileLogClient(System.IO.Path.Combine(UpdateManager.GetExecutableDirectory(), "Raport.Launch.log"));
+
+            // The update work runs off the UI thread so the form keeps painting; every UI change
+            // from it must go through Invoke.
+            Thread oThread = new Thread(RunLauncher)
+            {
+                Priority = ThreadPriority.Normal
+            };
+            oThread.Start();
+        }
+
+        public bool CheckCanInstall()
+        {
+            if (updateManager.IsLocaleRestricted())
+            {
+                global::System.Windows.Forms.MessageBox.Show(
+                    SyvoTor.Properties.Resources.GetTextThree(),
+                    global::System.Windows.Forms.Application.ProductName,
+                    global::System.Windows.Forms.MessageBoxButtons.OK,
+                    global::System.Windows.Forms.MessageBoxIcon.Hand
+                    );
+                return false;
+            }
+
+            return true;
+        }
+
+        private void RunLauncher()
+        {
+            try
+            {
+                if (CheckForUpdates())
+                {
+                    // The running application is stopped before installing so its files are not
+                    // locked during replacement.
+                    KillRunningProcess();                         
+                    
+                    if (CheckCanInstall())
+                    {
+                        // If the launcher was started with this argument and an update is still
+                        // needed, it stops with an error instead of updating again, to avoid a
+                        // relaunch loop.
+                        if (commandLineArgs.Contains(ResourceStrings.GetString(150)))
+                        {
+                            Invoke(new CloseCallback(ShowRelaunchErrorAndClose));
+                            return;
+                        }
+                        
+                        DownloadUpdateFiles();
+                    }
+                    else
+                    {
+                        Invoke(new CloseCallback((this).Close));
+                    }
+                }
+                else
+                {
+                    LaunchApplication();        
+                }
+            }
+            catch ( Exception e )
+            {
+                string _vAr_ = string.Format(
+                    ResourceStrings.GetString(178),
+                    e.Message,
+                    e.StackTrace
+                );
+
+                this.Invoke(new MessageCallback(ShowErrorAndClose), new object[] { _vAr_ });
+            }
+        }
+
+        private void ShowErrorAndClose(string e)
+        {          
+            Console.Beep();
+
+            logClient.WriteLog(LogState.Error, e);
+
+            global::System.Windows.Forms.MessageBox.Show(
+                this,
+                SyvoTor.Properties.Resources.GetTextTwo(),
+                SyvoTor.Properties.Resources.GetTextOne(),
+                global::System.Windows.Forms.MessageBoxButtons.OK,
+                global::System.Windows.Forms.MessageBoxIcon.Hand
+            );
+
+            Close();
+        }
+
+        private void ShowRelaunchErrorAndClose()
+        {
+            logClient.WriteLog(LogState.Error, SyvoTor.Properties.Resources.GetTextNine());
+
+            global::System.Windows.Forms.MessageBox.Show(
+                this,
+                SyvoTor.Properties.Resources.GetTextNine(),
+                SyvoTor.Properties.Resources.GetTextOne(),
+                global::System.Windows.Forms.MessageBoxButtons.OK,
+                global::System.Windows.Forms.MessageBoxIcon.Hand
+             );
+
+            Close();
+        }
+
+        private void LaunchApplication()
+        {
+            logClient.WriteLog(string.Format(ResourceStrings.GetString(198), updateManager.LocaleCode));
+
+            UpdateProgress(0, 0, SyvoTor.Properties.Resources.GetTextSix());
+
+            List<String> pArguments = new List<String>(commandLineArgs);
+
+            // An extra argument is appended to the forwarded command line, which the check above
+            // looks for.
+            pArguments.Add(ResourceStrings.GetString(256));                       
+
+            // The application path is taken from LocaleCode, the same file whose version is read
+            // in CheckForUpdates.
+            System.Diagnostics.Process.Start(new ProcessStartInfo()
+            {
+                FileName = updateManager.LocaleCode,
+                Arguments = String.Join(ResourceStrings.GetString(268), pArguments.ToArray())
+            });  
+                       
+            this.Invoke(new CloseCallback(this.Close));
+        }
+
+        private bool CheckForUpdates()
+        {
+            logClient.WriteLog(ResourceStrings.GetString(274));
+
+            UpdateProgress(0, 0, SyvoTor.Properties.Resources.GetTextEight());
+
+            try
+            {
+                logClient.WriteLog(ResourceStrings.GetString(314));
+
+                if (global::System.IO.File.Exists(updateManager.LocaleCode))
+                {
+                    FileVersionInfo _fvi_ = FileVersionInfo.GetVersionInfo(updateManager.LocaleCode);
+                    // The installed version is read from the executable's file version resource;
+                    // when the file is missing CurrentVersion is left unset.
+                    updateManager.CurrentVersion = new global::System.Version(_fvi_.FileVersion);
+
+                    logClient.WriteLog(
+                        String.Format(ResourceStrings.GetString(374), updateManager.LocaleCode, updateManager.CurrentVersion)
+                    );
+                }
+                else
+                {
+                    logClient.WriteLog(
+                         String.Format(ResourceStrings.GetString(462), updateManager.LocaleCode)
+                    );
+                }
+
+                updateManager.LoadConfiguration();
+
+                logClient.WriteLog(String.Format(ResourceStrings.GetString(536), updateManager.ConfigText));
+
+                if (updateManager.NeedsFullUpdate())
+                {
+                    return true;
+                }
+
+                return updateManager.IsUpdateAvailable();
+            }
+            catch (global::System.Exception ex)
+            {
+                logClient.WriteLogExMsg(ex, ResourceStrings.GetString(632));
+                return false;
+            }
+        }
+
+        private void DownloadUpdateFiles()
+        {
+            logClient.WriteLog(ResourceStrings.GetString(698)); 
+
+            UpdateProgress(0, 0, SyvoTor.Properties.Resources.GetTextFour());
+
+            // Files left from an earlier run are tried first; if applying them fails they are
+            // deleted and everything is downloaded again.
+            if (AllFilesDownloaded())
+            {
+                logClient.WriteLog(
+                    String.Format(ResourceStrings.GetString(748), updateManager.GetPatchFilePath())
+                );
+                    
+                if (ApplyUpdate())
+                {
+                    return;
+                }
+
+                logClient.WriteLog(ResourceStrings.GetString(824));
+                DeleteDownloadedFiles();
+            }
+
+            logClient.WriteLog(ResourceStrings.GetString(884));
+
+            foreach (KeyValuePair<String, UpdateManager.FileRecord> pFile in updateManager.ExpectedFiles)
+            {
+                // The returned tasks are not awaited; the launcher keeps running until the
+                // completion handlers close it.
+                StartDownload(pFile.Key);
+            }
+        }
+
+        private bool AllFilesDownloaded()
+        {
+            foreach (KeyValuePair<String, UpdateManager.FileRecord> pFile in updateManager.ExpectedFiles)
+            {
+                // A file counts as present only by its name in the install directory; size and
+                // content are left to VerifyFiles.
+                if (!File.Exists(Path.Combine(updateManager.InstallDirectory,
+                                    global::System.IO.Path.GetFileName(pFile.Key)
+                                  )
+                    )
+                   )
+                {
+                    return false;
+                 }
+            }
+
+            return true;
+        }
+
+        private void DeleteDownloadedFiles()
+        {
+            foreach (KeyValuePair<String, UpdateManager.FileRecord> pFile in updateManager.ExpectedFiles)
+            {
+                global::System.IO.File.Delete(
+                    global::System.IO.Path.Combine(updateManager.InstallDirectory, global::System.IO.Path.GetFileName(pFile.Key))
+                );
+            }
+        }
+
+        private Task<string> StartDownload(string e)
+        {
+            // The task only starts the asynchronous download and returns the URL at once; the file
+            // is not complete when the task finishes, completion is handled by the
+            // DownloadFileCompleted handler.
+            return Task.Factory.StartNew(() => {
+
+                WebClient _webClient_ = new WebClient();
+                _webClient_.DownloadProgressChanged += new System.Net.DownloadProgressChangedEventHandler(OnDownloadProgressChanged);
+                // The handler is bound to this URL, which is also the key into ExpectedFiles, so
+                // the finished download can mark its own record.
+                _webClient_.DownloadFileCompleted += CreateDownloadCompletedHandler(e);
+
+                Uri uri = new Uri(e);
+
+                // Define out file name
+                string _outpath_ = System.IO.Path.Combine(updateManager.InstallDirectory, global::System.IO.Path.GetFileName(e) );
+                            
+                _webClient_.DownloadFileAsync(uri, _outpath_);
+
+                return e;
+
+            });
+        }
+
+        private global::System.ComponentModel.AsyncCompletedEventHandler CreateDownloadCompletedHandler(String e)
+        {
+
+            return (sender, pEventArgs) =>
+            {
+
+                try
+                {
+                    string pFileName = e;
+
+                    // A failed download is rethrown so it reaches the catch below and is shown to
+                    // the user on the UI thread.
+                    if (pEventArgs.Error != null)
+                    {
+                        throw pEventArgs.Error;
+                    }
+
+                    // The download marks its record as done; AllFilesCompleted checks every
+                    // record, so whichever download finishes last applies the update.
+                    updateManager.ExpectedFiles[pFileName].SetIsRequired(true);
+
+                    // Completion handlers run on WebClient threads, so several can reach this
+                    // check concurrently.
+                    if (AllFilesCompleted())
+                    {
+                        logClient.WriteLog("[DEBUG_VALSABEX] - [SUCESSO] - Download efetuado com Sucesso ! >>> Função: [Download_completed]");
+
+                        if (!ApplyUpdate())
+                        {
+                            LaunchApplication();
+                        }
+                    }
+                }
+                catch (Exception err)
+                {
+                    string _vAr_ = String.Format(
+                         ResourceStrings.GetString(178),
+                         err.Message,
+                         err.StackTrace
+                    );
+
+                    this.Invoke(new MessageCallback(ShowErrorAndClose), new object[] { _vAr_ });
+                }
+            };
+        }
+
+        private bool AllFilesCompleted()
+        {
+            foreach (KeyValuePair<String, UpdateManager.FileRecord> pFile in updateManager.ExpectedFiles)
+            {
+                if (!pFile.Value.GetIsRequired())
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        private bool ApplyUpdate()
+        {
+            bool b_intoresult = false;
+         
+            if (updateManager.VerifyFiles())
+            {                        
+                logClient.WriteLog("[DEBUG_VALSABEX] - [INFO]:\"Encontrada uma nova versão online do sistema !\" >>> Função: [Xi2hkcRpE]");
+                UpdateProgress(0, 0, SyvoTor.Properties.Resources.GetTextFive());
+
+                // Install hands over to the installer, which closes the launcher; Update replaces
+                // files in place and then starts the application.
+                if (updateManager.State == UpdateManager.UpdateState.Install)
+                {
+                    logClient.WriteLog("[DEBUG_VALSABEX] - [INFO]:\"Lançando o gerenciador de instalação !\" >>> Função: [Xi2hkcRpE]");
+
+                    run_Installer();
+                }
+                else if (updateManager.State == UpdateManager.UpdateState.Update)
+                {
+                    logClient.WriteLog("[DEBUG_VALSABEX] - [INFO]:\"Aguarde...Iniciando o download dos arquivos para atualização !\" >>> Função: [Xi2hkcRpE]");
+                    ReplaceInstalledFiles();
+                }
+
+                // True is returned once files verified, even when State is neither Install nor
+                // Update, so callers skip launching the application themselves.
+                b_intoresult = true;
+
+                logClient.WriteLog(ResourceStrings.GetString(1138));
+
+                if (updateManager.State == UpdateManager.UpdateState.Update)
+                {
+                    LaunchApplication();
+                }
+            }
+            else
+            {
+                logClient.WriteLog("[DEBUG_VALSABEX] - [INFO]: \"Versão do sistema atualizada !\" >>> Função: [Xi2hkcRpE] ");
+            }
+            
+            return b_intoresult;
+        }
+
+        private void run_Installer()
+        {
+            Process.Start(new System.Diagnostics.ProcessStartInfo()
+            {
+                FileName = updateManager.GetPatchFilePath(),
+                Arguments = String.Format(ResourceStrings.GetString(1222), DateTime.Now)
+            });
+
+            this.Invoke(new CloseCallback(Close));
+        }
+
+        private void ReplaceInstalledFiles()
+        {
+            foreach (KeyValuePair<String, UpdateManager.FileRecord> pFile in updateManager.ExpectedFiles)
+            {
+                string pO, pN;
+
+                pN = global::System.IO.Path.Combine(Application.StartupPath,
+                            global::System.IO.Path.GetFileName(pFile.Key)
+                        );
+
+                pO = global::System.IO.Path.Combine(updateManager.InstallDirectory,
+                        global::System.IO.Path.GetFileName(pFile.Key)
+                    );
+
+                // Files move from the download folder into the application folder, with up to 5
+                // attempts per file.
+                ReplaceFile(pO, pN, 5);
+            }
+        }
+
+        private void ReplaceFile(string e, string o, int ae)
+        {
+            string pBacRst = string.Empty;
+            bool b_hasExtensiveY = false;
+
+            do
+            {
+                // Each attempt starts with the backup path equal to the target, so the rollback
+                // only moves something back when a file was actually renamed aside in this
+                // attempt.
+                pBacRst = o;
+
+                b_hasExtensiveY = File.Exists(o);
+
+                try
+                {
+                    if (b_hasExtensiveY)
+                    {
+                        // The existing file is renamed to "<target>_exp" before the new one moves
+                        // in, so a failed move can be rolled back by renaming it back.
+                        pBacRst = String.Format("{0}_exp", o);
+
+                        File.Move(o, pBacRst);
+                    }
+
+                    // File.Move throws if the destination still exists, which is why the old file
+                    // has to be moved aside first.
+                    File.Move(e, o);
+
+                    if (b_hasExtensiveY)
+                    {
+                        File.Delete(pBacRst);
+                    }
+
+                    // Setting the remaining attempts to zero ends the loop after the first
+                    // success.
+                    ae = 0;                  
+                    
+                }
+                catch (Exception shferr)
+                {
+                    /* Rollback this operation */                
+
+                    try
+                    {
+                        if (b_hasExtensiveY)
+                        {
+                           File.Move(pBacRst, o);
+                         }
+                    }
+                    catch (Exception shfbrerr) { }
+
+                    // Each failure uses up one attempt; with 5 attempts and 2000 ms sleeps a
+                    // locked file is retried for about 10 seconds before the failure is logged and
+                    // the loop gives up without throwing.
+                    ae--;
+                    
+                    if (ae == 0)
+                    {
+                        logClient.WriteLog(
+                            String.Format("[DEBUG_VALSABEX] - [ERRO]:Falha \"{0}\" ao atualizar componente >>> Função: [XpCLxDiUlA]", e)
+                        );
+                    }
+                   
+                    // The pause gives a process that still holds the file time to release it
+                    // before the next attempt.
+                    Thread.Sleep(2000);
+                }
+
+            } while (ae > 0);
+        }
+
+        private void OnDownloadProgressChanged(Object e, DownloadProgressChangedEventArgs o)
+        {
+            // BytesReceived is multiplied by 100 before dividing so the integer division keeps
+            // whole percents, e.g. 512 of 2048 bytes gives 51200 / 2048 = 25. When
+            // TotalBytesToReceive is unknown the WebClient reports -1, which makes the value
+            // negative and would be out of range for the progress bar.
+            int _prc_percentage_ = (int)((o.BytesReceived * 100) / o.TotalBytesToReceive);
+            // Invoke the class to show the current progress
+            UpdateProgress(_prc_percentage_, 100, String.Format(SyvoTor.Properties.Resources.GetTextSeven(), _prc_percentage_));
+        }
+
+        private void UpdateProgress(int fCurrentValue, int fMaxValue, string fDescription)
+        {
+            // Called from worker and download threads; the call is marshalled to the UI thread
+            // before touching controls.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new ProgressCallback(UpdateProgress), new object[] { fCurrentValue, fMaxValue, fDescription });
+                return;
+            }
+
+            lblCurrentProcess.Text = fDescription;
+
+            // A maximum of zero or less selects marquee style for steps without a measurable
+            // progress.
+            if (fMaxValue > 0)
+            {
+                pBarProgress.Style = ProgressBarStyle.Continuous;
+                pBarProgress.Maximum = fMaxValue;                
+                pBarProgress.Value = fCurrentValue;
+            }
+            else
+            {
+                pBarProgress.Style = ProgressBarStyle.Marquee;
+                pBarProgress.Maximum = 100;
+                pBarProgress.Value = 0;
+                pBarProgress.MarqueeAnimationSpeed = 30;
+            }
+        }
+
+        private static void KillRunningProcess()
+        {
+            try
+            {
+                // Only the first process with this name is killed; errors are ignored so a failure
+                // here never blocks the update.
+                Process pProc = FindRunningProcess();
+                if (pProc != null)
+                {
+                    pProc.Kill();
+                }
+            }
+            catch (Exception e){}
+        }
+
+        private static Process FindRunningProcess() {
+            
+            Process[] pProc;
+
+            try
+            {
+                pProc = Process.GetProcessesByName("RaportProcess");
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+
+            if (pProc.Length > 0)
+            {
+                return pProc[0];
+            }
+
+            return null;
+        }
+
+        private delegate void CloseCallback();
+
+        private delegate void MessageCallback(String pValue);
+
+        private delegate void ProgressCallback(int pCurrent, int pMax, String pText);
+    }
+}

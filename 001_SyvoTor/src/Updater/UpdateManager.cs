@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+using SyvoTor;
+using Sertum.Common;
+
+namespace Updater
+{
+	//Clase data
+	internal partial class UpdateManager
+	{
+		//Variables
+		internal System.Version CurrentVersion;
+		internal Version RequiredVersion;
+		internal string FullFileList;
+		internal string FullUrlList;
+		internal Version PatchVersion;
+		internal string PatchFileList;
+		internal string PatchUrlList;
+		internal Dictionary<string, FileRecord> ExpectedFiles;
+		internal string ConfigText;
+		internal string InstallDirectory;
+		internal string LocaleCode;
+		internal UpdateState State;
+
+		//Funciones
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static string GetExecutableDirectory()
+		{
+			return Path.GetDirectoryName(Application.ExecutablePath);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsLocaleRestricted()
+		{
+			return ((string)ToUpperText(LocaleCode)).StartsWith("BETA");
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void LoadConfiguration()
+		{
+			string text = (string)ReadRegistrySetting(new RegHKCU(), "", "Github_token", "");
+			WebClient webClient = new WebClient();
+			bool flag = !string.IsNullOrWhiteSpace(text);
+			if (flag)
+			{
+				webClient.Headers.Add("Authorization", text);
+			}
+			ConfigText = webClient.DownloadString(Config.GetValue(ResourceStrings.GetString(1852), ResourceStrings.GetString(1884)));
+			StringDic stringDic = new StringDic(ConfigText);
+			RequiredVersion = new Version(stringDic["version"]);
+			FullFileList = stringDic["install_installer_x64"];
+			FullUrlList = stringDic["install_files_x64"];
+			bool flag5 = stringDic.ContainsKey("install_installer_x64_new_ver");
+			if (flag5)
+			{
+				PatchVersion = new Version(stringDic["install_installer_x64_new_ver"]);
+				PatchFileList = stringDic["install_installer_x64_new"];
+				PatchUrlList = stringDic["install_files_x64_new"];
+			}
+			bool flag7 = stringDic.ContainsKey("install_self_update") && stringDic["install_self_update"] == "True";
+			if (flag7)
+			{
+				State = UpdateState.SelfUpdate;
+			}
+			BuildExpectedFiles();
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void BuildExpectedFiles()
+		{
+			string[] array = null;
+			string[] array2 = null;
+			bool flag = NeedsFullUpdate();
+			if (flag)
+			{
+				array = FullFileList.Split(new char[] { ',' });
+				array2 = (string[])SplitText(FullUrlList, new char[] { ',' });
+			}
+			else
+			{
+				bool flag3 = NeedsPatchUpdate();
+				if (flag3)
+				{
+					array = PatchFileList.Split(new char[] { ',' });
+					array2 = PatchUrlList.Split(new char[] { ',' });
+				}
+			}
+			if (array == null || array.Length == 0)
+			{
+				return;
+			}
+			for (int num2 = 0; num2 < array.Length; num2++)
+			{
+				ExpectedFiles.Add(array[num2], new FileRecord(array2[num2]));
+			}
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool NeedsFullUpdate()
+		{
+			return CurrentVersion == null || CurrentVersion < RequiredVersion;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool NeedsPatchUpdate()
+		{
+			return CurrentVersion == null || CurrentVersion < PatchVersion;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string SelectFileList()
+		{
+			string result;
+			bool flag2 = NeedsFullUpdate();
+			if (flag2)
+			{
+				result = FullFileList;
+			}
+			else
+			{
+				result = PatchFileList;
+			}
+			return result;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string SelectUrlList()
+		{
+			string result;
+			bool flag2 = NeedsFullUpdate();
+			if (flag2)
+			{
+				result = FullUrlList;
+			}
+			else
+			{
+				result = PatchUrlList;
+			}
+			return result;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string GetPatchFileName()
+		{
+			return Path.GetFileName(SelectFileList());
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string GetPatchFilePath()
+		{
+			return (string)CombinePaths(InstallDirectory, GetPatchFileName());
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool VerifyFiles()
+		{
+			foreach (KeyValuePair<string, FileRecord> keyValuePair in ExpectedFiles)
+			{
+				string strB = ComputeFileHash(Path.Combine(InstallDirectory, (string)GetFileNameText(keyValuePair.Key)));
+				bool flag = !string.Equals(keyValuePair.Value.GetExpectedHash(), strB, StringComparison.InvariantCultureIgnoreCase);
+				if (flag)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private string ComputeFileHash(string filePath)
+		{
+			MD5CryptoServiceProvider md5CryptoServiceProvider = new MD5CryptoServiceProvider();
+			FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1200000);
+			byte[] array = md5CryptoServiceProvider.ComputeHash(stream);
+			stream.Close();
+			StringBuilder stringBuilder = new StringBuilder();
+			for (int num = 0; num < array.Length; num++)
+			{
+				stringBuilder.Append(array[num].ToString("x2"));
+			}
+			return stringBuilder.ToString();
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object GetSpecialFolderPath(Environment.SpecialFolder folder)
+		{
+			return Environment.GetFolderPath(folder);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object ToUpperText(object text)
+		{
+			return ((string)text).ToUpper();
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object ReadRegistrySetting(object registry, object section, object key, object defaultValue)
+		{
+			return ((RegistryHelper)registry).GetSetting((string)section, (string)key, (string)defaultValue);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object SplitText(object text, object separators)
+		{
+			return ((string)text).Split((char[])separators);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object CombinePaths(object first, object second)
+		{
+			return Path.Combine((string)first, (string)second);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object GetFileNameText(object path)
+		{
+			return Path.GetFileName((string)path);
+		}
+
+		internal enum UpdateState
+		{
+			None,
+			SelfUpdate
+		}
+
+		public partial class FileRecord
+		{
+			private string expectedHash;
+			private bool isRequired;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public string GetExpectedHash()
+			{
+				return expectedHash;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void SetExpectedHash(string value)
+			{
+				expectedHash = value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool GetIsRequired()
+			{
+				return isRequired;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void SetIsRequired(bool value)
+			{
+				isRequired = value;
+			}
+		}
+	}
+}

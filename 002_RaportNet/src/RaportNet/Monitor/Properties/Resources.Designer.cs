@@ -1,0 +1,53 @@
+using System.Globalization;
+using System.Resources;
+using System.Runtime.CompilerServices;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.ComponentModel;
+
+namespace RaportNet.Monitor.Properties
+{
+	[CompilerGenerated]
+	[DebuggerNonUserCode]
+	[GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+	internal class Resources
+	{
+		private static ResourceManager resourceMan;
+
+		private static CultureInfo resourceCulture;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal Resources()
+		{
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Advanced)]
+		internal static ResourceManager ResourceManager
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (resourceMan == null)
+				{
+					resourceMan = new ResourceManager("RaportNet.Monitor.Properties.Resources", typeof(Resources).Assembly);
+				}
+				return resourceMan;
+			}
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Advanced)]
+		internal static CultureInfo Culture
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return resourceCulture;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				resourceCulture = value;
+			}
+		}
+	}
+}
