@@ -56,7 +56,7 @@ namespace SyvoTor
 			else
 			{
 				// Required keys fail loudly here instead of returning null.
-				throw new Exception( ResourceStrings.WnGIcvCj6l(26) + pKey + ResourceStrings.WnGIcvCj6l(124) );
+				throw new Exception( ResourceStrings.GetString(26) + pKey + ResourceStrings.GetString(124) );
 			}
 			return functionReturnValue;
 		}

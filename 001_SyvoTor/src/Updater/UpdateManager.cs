@@ -30,6 +30,13 @@ namespace Updater
 
 		//Funciones
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public UpdateManager()
+		{
+			ExpectedFiles = new Dictionary<string, FileRecord>();
+			InstallDirectory = (string)CombinePaths(GetSpecialFolderPath(Environment.SpecialFolder.LocalApplicationData), "SyvoTor");
+			LocaleCode = Config.GetValue("ApplicationPath", Path.Combine(GetExecutableDirectory(), "RaportProcess.exe"));
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetExecutableDirectory()
 		{
 			return Path.GetDirectoryName(Application.ExecutablePath);
@@ -78,6 +85,7 @@ namespace Updater
 			{
 				array = FullFileList.Split(new char[] { ',' });
 				array2 = (string[])SplitText(FullUrlList, new char[] { ',' });
+				State = State == UpdateState.SelfUpdate ? State : UpdateState.Install;
 			}
 			else
 			{
@@ -86,6 +94,7 @@ namespace Updater
 				{
 					array = PatchFileList.Split(new char[] { ',' });
 					array2 = PatchUrlList.Split(new char[] { ',' });
+					State = State == UpdateState.SelfUpdate ? State : UpdateState.Update;
 				}
 			}
 			if (array == null || array.Length == 0)
@@ -106,6 +115,11 @@ namespace Updater
 		public bool NeedsPatchUpdate()
 		{
 			return CurrentVersion == null || CurrentVersion < PatchVersion;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsUpdateAvailable()
+		{
+			return PatchVersion != null && NeedsPatchUpdate();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string SelectFileList()
@@ -209,13 +223,21 @@ namespace Updater
 		internal enum UpdateState
 		{
 			None,
-			SelfUpdate
+			SelfUpdate,
+			Install,
+			Update
 		}
 
 		public partial class FileRecord
 		{
 			private string expectedHash;
 			private bool isRequired;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public FileRecord(string expectedHash)
+			{
+				SetExpectedHash(expectedHash);
+			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public string GetExpectedHash()

@@ -17,6 +17,12 @@ namespace RaportNet
 		private DateTime lastActivity;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RaportNetMonitor(string pLogDicPath)
+		{
+			LogDicPath = pLogDicPath;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RaportNetCheck()
 		{
 			RefreshLastActivity();
