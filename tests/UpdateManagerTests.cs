@@ -58,11 +58,12 @@ public class UpdateManagerTests
 	[InlineData("1.0", "install_self_update=True\n", "SelfUpdate", "full", true)]
 	public void LoadConfiguration_ChoosesTheFullOrThePatchLists(string current, string extra, string state, string file, bool due)
 	{
-		Serve("version=2.0\ninstall_installer_x64=full\ninstall_files_x64=1\n"
+		Task<string> served = Serve("version=2.0\ninstall_installer_x64=full\ninstall_files_x64=1\n"
 			+ "install_installer_x64_new_ver=2.5\ninstall_installer_x64_new=patch\ninstall_files_x64_new=2\n" + extra);
 		UpdateManager manager = new UpdateManager { CurrentVersion = current == null ? null : new Version(current) };
 
 		manager.LoadConfiguration();
+		served.Wait();
 
 		Assert.Equal(state, manager.State.ToString());
 		Assert.Equal(file == null ? new string[0] : new[] { file }, manager.ExpectedFiles.Keys);
