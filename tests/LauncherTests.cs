@@ -32,7 +32,7 @@ public class LauncherTests : IDisposable
 		Directory.Delete(root, true);
 	}
 
-	// The full and the patch lists both name these files of the server.
+	// The full and the patch lists both name this file of the server.
 	private void WriteList(string version, string patchVersion, string file)
 	{
 		string url = new Uri(Path.Combine(server, file)).AbsoluteUri;

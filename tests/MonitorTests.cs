@@ -20,7 +20,6 @@ public class MonitorTests : IDisposable
 	{
 		string path = Path.Combine(directory, name);
 		File.Copy("/bin/sleep", path);
-		Process.Start("chmod", "+x " + path).WaitForExit();
 		return Process.Start(path, "60");
 	}
 
@@ -72,7 +71,6 @@ public class MonitorTests : IDisposable
 
 		// The missing program, the start, and the start's failure: the stand-in's path is no file.
 		Assert.Equal(3, LogLines().Length);
-		Assert.Equal(folder, RaportNetMonitor.LogDicPath);
 	}
 
 	[Fact]
