@@ -2,8 +2,12 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 // Each test starts the built launcher from a folder of its own, with its download folder under
@@ -33,9 +37,9 @@ public class LauncherTests : IDisposable
 	}
 
 	// The full and the patch lists both name this file of the server.
-	private void WriteList(string version, string patchVersion, string file)
+	private void WriteList(string version, string patchVersion, string file, string url = null)
 	{
-		string url = new Uri(Path.Combine(server, file)).AbsoluteUri;
+		url = url ?? new Uri(Path.Combine(server, file)).AbsoluteUri;
 		string hash;
 		using (FileStream stream = File.OpenRead(Path.Combine(server, file)))
 		{
@@ -43,6 +47,27 @@ public class LauncherTests : IDisposable
 		}
 		File.WriteAllText(Path.Combine(server, "list.txt"), "version=" + version + "\ninstall_installer_x64=" + url + "\ninstall_files_x64=" + hash
 			+ "\ninstall_installer_x64_new_ver=" + patchVersion + "\ninstall_installer_x64_new=" + url + "\ninstall_files_x64_new=" + hash + "\n");
+	}
+
+	// Serves this file of the server to one request, as HTTP/1.0 with no length: the body ends
+	// with the connection.
+	private Task ServeWithoutLength(string file)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 18652);
+		listener.Start();
+		return Task.Run(() =>
+		{
+			using (TcpClient client = listener.AcceptTcpClient())
+			{
+				NetworkStream stream = client.GetStream();
+				for (StreamReader reader = new StreamReader(stream); reader.ReadLine().Length > 0; )
+				{
+				}
+				byte[] bytes = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n\r\n").Concat(File.ReadAllBytes(Path.Combine(server, file))).ToArray();
+				stream.Write(bytes, 0, bytes.Length);
+			}
+			listener.Stop();
+		});
 	}
 
 	// Runs the launcher until it closes, pressing Enter on the message boxes, and gives its log.
@@ -103,6 +128,14 @@ public class LauncherTests : IDisposable
 		}
 		Assert.Equal("1.0.0.0 1222", Starts(downloads, 1).Single());
 		Assert.False(File.Exists(Path.Combine(launcher, "RaportProcess.log")));
+
+		// A server that sends no length gives the download's progress no total.
+		File.Delete(Path.Combine(downloads, "setup.exe"));
+		WriteList("2.0.0.0", "2.0.0.0", "setup.exe", "http://127.0.0.1:18652/setup.exe");
+		Task served = ServeWithoutLength("setup.exe");
+		Run("");
+		Assert.True(served.Wait(5000));
+		Assert.Equal(2, Starts(downloads, 2).Length);
 	}
 
 	[Fact]
@@ -138,8 +171,13 @@ public class LauncherTests : IDisposable
 	public void Guards_StopTheUpdateWithAMessage_OrStartTheApplicationAsItIs()
 	{
 		WriteList("2.0.0.0", "2.0.0.0", "setup.exe");
-		Assert.Contains("[Error]", Run("150"));
-		Assert.DoesNotContain("698", Run("", "beta.exe"));
+		using (Process running = MonitorTests.StartNamed(root, "RaportProcess"))
+		{
+			Assert.Contains("[Error]", Run("150"));
+			Assert.DoesNotContain("698", Run("", "beta.exe"));
+			Assert.False(running.HasExited);
+			running.Kill();
+		}
 		Assert.False(Directory.EnumerateFiles(downloads).Any());
 
 		File.Delete(Path.Combine(server, "setup.exe"));

@@ -46,12 +46,12 @@ namespace SyvoTor
             logClient = new FileLogClient(System.IO.Path.Combine(UpdateManager.GetExecutableDirectory(), "Raport.Launch.log"));
 
             // The update work runs off the UI thread so the form keeps painting; every UI change
-            // from it must go through Invoke.
+            // from it must go through Invoke, so it starts once the form's window handle exists.
             Thread oThread = new Thread(RunLauncher)
             {
                 Priority = ThreadPriority.Normal
             };
-            oThread.Start();
+            Load += (sender, pEventArgs) => oThread.Start();
         }
 
         public bool CheckCanInstall()
@@ -76,10 +76,6 @@ namespace SyvoTor
             {
                 if (CheckForUpdates())
                 {
-                    // The running application is stopped before installing so its files are not
-                    // locked during replacement.
-                    KillRunningProcess();                         
-                    
                     if (CheckCanInstall())
                     {
                         // If the launcher was started with this argument and an update is still
@@ -90,7 +86,11 @@ namespace SyvoTor
                             Invoke(new CloseCallback(ShowRelaunchErrorAndClose));
                             return;
                         }
-                        
+
+                        // The running application is stopped before installing so its files are not
+                        // locked during replacement.
+                        KillRunningProcess();
+
                         DownloadUpdateFiles();
                     }
                     else
@@ -321,12 +321,17 @@ namespace SyvoTor
                     }
 
                     // The download marks its record as done; AllFilesCompleted checks every
-                    // record, so whichever download finishes last applies the update.
-                    updateManager.ExpectedFiles[pFileName].SetIsRequired(true);
+                    // record, so whichever download finishes last applies the update. Completion
+                    // handlers run on WebClient threads, so both happen under one lock and only
+                    // that last one sees every record done.
+                    bool pAllCompleted;
+                    lock (updateManager.ExpectedFiles)
+                    {
+                        updateManager.ExpectedFiles[pFileName].SetIsRequired(true);
+                        pAllCompleted = AllFilesCompleted();
+                    }
 
-                    // Completion handlers run on WebClient threads, so several can reach this
-                    // check concurrently.
-                    if (AllFilesCompleted())
+                    if (pAllCompleted)
                     {
                         logClient.WriteLog("[DEBUG_VALSABEX] - [SUCESSO] - Download efetuado com Sucesso ! >>> Função: [Download_completed]");
 
@@ -489,7 +494,7 @@ namespace SyvoTor
 
                     // Each failure uses up one attempt; with 5 attempts and 2000 ms sleeps a
                     // locked file is retried for about 10 seconds before the failure is logged and
-                    // the loop gives up without throwing.
+                    // thrown, so the update is shown as failed and the application not started.
                     ae--;
                     
                     if (ae == 0)
@@ -497,6 +502,7 @@ namespace SyvoTor
                         logClient.WriteLog(
                             String.Format("[DEBUG_VALSABEX] - [ERRO]:Falha \"{0}\" ao atualizar componente >>> Função: [XpCLxDiUlA]", e)
                         );
+                        throw;
                     }
                    
                     // The pause gives a process that still holds the file time to release it
@@ -511,9 +517,9 @@ namespace SyvoTor
         {
             // BytesReceived is multiplied by 100 before dividing so the integer division keeps
             // whole percents, e.g. 512 of 2048 bytes gives 51200 / 2048 = 25. When
-            // TotalBytesToReceive is unknown the WebClient reports -1, which makes the value
-            // negative and would be out of range for the progress bar.
-            int _prc_percentage_ = (int)((o.BytesReceived * 100) / o.TotalBytesToReceive);
+            // TotalBytesToReceive is unknown the WebClient reports -1, so the percentage is then
+            // left at zero.
+            int _prc_percentage_ = o.TotalBytesToReceive > 0 ? (int)((o.BytesReceived * 100) / o.TotalBytesToReceive) : 0;
             // Invoke the class to show the current progress
             UpdateProgress(_prc_percentage_, 100, String.Format(SyvoTor.Properties.Resources.GetTextSeven(), _prc_percentage_));
         }

@@ -178,10 +178,12 @@ namespace Updater
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string ComputeFileHash(string filePath)
 		{
-			MD5CryptoServiceProvider md5CryptoServiceProvider = new MD5CryptoServiceProvider();
-			FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1200000);
-			byte[] array = md5CryptoServiceProvider.ComputeHash(stream);
-			stream.Close();
+			byte[] array;
+			using (MD5CryptoServiceProvider md5CryptoServiceProvider = new MD5CryptoServiceProvider())
+			using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1200000))
+			{
+				array = md5CryptoServiceProvider.ComputeHash(stream);
+			}
 			StringBuilder stringBuilder = new StringBuilder();
 			for (int num = 0; num < array.Length; num++)
 			{
