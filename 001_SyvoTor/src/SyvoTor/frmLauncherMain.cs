@@ -56,7 +56,7 @@ namespace SyvoTor
 
         public bool CheckCanInstall()
         {
-            if (updateManager.IsLocaleRestricted())
+            if (updateManager.IsBetaApplication())
             {
                 global::System.Windows.Forms.MessageBox.Show(
                     SyvoTor.Properties.Resources.GetTextThree(),
@@ -149,7 +149,7 @@ namespace SyvoTor
 
         private void LaunchApplication()
         {
-            logClient.WriteLog(string.Format(ResourceStrings.GetString(198), updateManager.LocaleCode));
+            logClient.WriteLog(string.Format(ResourceStrings.GetString(198), updateManager.ApplicationPath));
 
             UpdateProgress(0, 0, SyvoTor.Properties.Resources.GetTextSix());
 
@@ -159,11 +159,11 @@ namespace SyvoTor
             // looks for.
             pArguments.Add(ResourceStrings.GetString(256));                       
 
-            // The application path is taken from LocaleCode, the same file whose version is read
+            // The application started is ApplicationPath, the same file whose version is read
             // in CheckForUpdates.
             System.Diagnostics.Process.Start(new ProcessStartInfo()
             {
-                FileName = updateManager.LocaleCode,
+                FileName = updateManager.ApplicationPath,
                 Arguments = String.Join(ResourceStrings.GetString(268), pArguments.ToArray())
             });  
                        
@@ -180,21 +180,21 @@ namespace SyvoTor
             {
                 logClient.WriteLog(ResourceStrings.GetString(314));
 
-                if (global::System.IO.File.Exists(updateManager.LocaleCode))
+                if (global::System.IO.File.Exists(updateManager.ApplicationPath))
                 {
-                    FileVersionInfo _fvi_ = FileVersionInfo.GetVersionInfo(updateManager.LocaleCode);
+                    FileVersionInfo _fvi_ = FileVersionInfo.GetVersionInfo(updateManager.ApplicationPath);
                     // The installed version is read from the executable's file version resource;
                     // when the file is missing CurrentVersion is left unset.
                     updateManager.CurrentVersion = new global::System.Version(_fvi_.FileVersion);
 
                     logClient.WriteLog(
-                        String.Format(ResourceStrings.GetString(374), updateManager.LocaleCode, updateManager.CurrentVersion)
+                        String.Format(ResourceStrings.GetString(374), updateManager.ApplicationPath, updateManager.CurrentVersion)
                     );
                 }
                 else
                 {
                     logClient.WriteLog(
-                         String.Format(ResourceStrings.GetString(462), updateManager.LocaleCode)
+                         String.Format(ResourceStrings.GetString(462), updateManager.ApplicationPath)
                     );
                 }
 
@@ -227,7 +227,7 @@ namespace SyvoTor
             if (AllFilesDownloaded())
             {
                 logClient.WriteLog(
-                    String.Format(ResourceStrings.GetString(748), updateManager.GetPatchFilePath())
+                    String.Format(ResourceStrings.GetString(748), updateManager.GetInstallerFilePath())
                 );
                     
                 if (ApplyUpdate())
@@ -327,7 +327,7 @@ namespace SyvoTor
                     bool pAllCompleted;
                     lock (updateManager.ExpectedFiles)
                     {
-                        updateManager.ExpectedFiles[pFileName].SetIsRequired(true);
+                        updateManager.ExpectedFiles[pFileName].SetIsDownloaded(true);
                         pAllCompleted = AllFilesCompleted();
                     }
 
@@ -358,7 +358,7 @@ namespace SyvoTor
         {
             foreach (KeyValuePair<String, UpdateManager.FileRecord> pFile in updateManager.ExpectedFiles)
             {
-                if (!pFile.Value.GetIsRequired())
+                if (!pFile.Value.GetIsDownloaded())
                 {
                     return false;
                 }
@@ -413,7 +413,7 @@ namespace SyvoTor
         {
             Process.Start(new System.Diagnostics.ProcessStartInfo()
             {
-                FileName = updateManager.GetPatchFilePath(),
+                FileName = updateManager.GetInstallerFilePath(),
                 Arguments = String.Format(ResourceStrings.GetString(1222), DateTime.Now)
             });
 

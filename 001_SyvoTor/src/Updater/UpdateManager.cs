@@ -17,15 +17,15 @@ namespace Updater
 		//Variables
 		internal System.Version CurrentVersion;
 		internal Version RequiredVersion;
-		internal string FullFileList;
-		internal string FullUrlList;
+		internal string FullFileUrls;
+		internal string FullFileHashes;
 		internal Version PatchVersion;
-		internal string PatchFileList;
-		internal string PatchUrlList;
+		internal string PatchFileUrls;
+		internal string PatchFileHashes;
 		internal Dictionary<string, FileRecord> ExpectedFiles;
 		internal string ConfigText;
 		internal string InstallDirectory;
-		internal string LocaleCode;
+		internal string ApplicationPath;
 		internal UpdateState State;
 
 		//Funciones
@@ -34,7 +34,7 @@ namespace Updater
 		{
 			ExpectedFiles = new Dictionary<string, FileRecord>();
 			InstallDirectory = (string)CombinePaths(GetSpecialFolderPath(Environment.SpecialFolder.LocalApplicationData), "SyvoTor");
-			LocaleCode = Config.GetValue("ApplicationPath", Path.Combine(GetExecutableDirectory(), "RaportProcess.exe"));
+			ApplicationPath = Config.GetValue("ApplicationPath", Path.Combine(GetExecutableDirectory(), "RaportProcess.exe"));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetExecutableDirectory()
@@ -42,9 +42,9 @@ namespace Updater
 			return Path.GetDirectoryName(Application.ExecutablePath);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public bool IsLocaleRestricted()
+		public bool IsBetaApplication()
 		{
-			return ((string)ToUpperText(LocaleCode)).StartsWith("BETA");
+			return ((string)ToUpperText(ApplicationPath)).StartsWith("BETA");
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void LoadConfiguration()
@@ -59,14 +59,14 @@ namespace Updater
 			ConfigText = webClient.DownloadString(Config.GetValue(ResourceStrings.GetString(1852), ResourceStrings.GetString(1884)));
 			StringDic stringDic = new StringDic(ConfigText);
 			RequiredVersion = new Version(stringDic["version"]);
-			FullFileList = stringDic["install_installer_x64"];
-			FullUrlList = stringDic["install_files_x64"];
+			FullFileUrls = stringDic["install_installer_x64"];
+			FullFileHashes = stringDic["install_files_x64"];
 			bool flag5 = stringDic.ContainsKey("install_installer_x64_new_ver");
 			if (flag5)
 			{
 				PatchVersion = new Version(stringDic["install_installer_x64_new_ver"]);
-				PatchFileList = stringDic["install_installer_x64_new"];
-				PatchUrlList = stringDic["install_files_x64_new"];
+				PatchFileUrls = stringDic["install_installer_x64_new"];
+				PatchFileHashes = stringDic["install_files_x64_new"];
 			}
 			bool flag7 = stringDic.ContainsKey("install_self_update") && stringDic["install_self_update"] == "True";
 			if (flag7)
@@ -83,8 +83,8 @@ namespace Updater
 			bool flag = NeedsFullUpdate();
 			if (flag)
 			{
-				array = FullFileList.Split(new char[] { ',' });
-				array2 = (string[])SplitText(FullUrlList, new char[] { ',' });
+				array = FullFileUrls.Split(new char[] { ',' });
+				array2 = (string[])SplitText(FullFileHashes, new char[] { ',' });
 				State = State == UpdateState.SelfUpdate ? State : UpdateState.Install;
 			}
 			else
@@ -92,8 +92,8 @@ namespace Updater
 				bool flag3 = NeedsPatchUpdate();
 				if (flag3)
 				{
-					array = PatchFileList.Split(new char[] { ',' });
-					array2 = PatchUrlList.Split(new char[] { ',' });
+					array = PatchFileUrls.Split(new char[] { ',' });
+					array2 = PatchFileHashes.Split(new char[] { ',' });
 					State = State == UpdateState.SelfUpdate ? State : UpdateState.Update;
 				}
 			}
@@ -122,44 +122,44 @@ namespace Updater
 			return PatchVersion != null && NeedsPatchUpdate();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public string SelectFileList()
+		public string SelectFileUrls()
 		{
 			string result;
 			bool flag2 = NeedsFullUpdate();
 			if (flag2)
 			{
-				result = FullFileList;
+				result = FullFileUrls;
 			}
 			else
 			{
-				result = PatchFileList;
+				result = PatchFileUrls;
 			}
 			return result;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public string SelectUrlList()
+		public string SelectFileHashes()
 		{
 			string result;
 			bool flag2 = NeedsFullUpdate();
 			if (flag2)
 			{
-				result = FullUrlList;
+				result = FullFileHashes;
 			}
 			else
 			{
-				result = PatchUrlList;
+				result = PatchFileHashes;
 			}
 			return result;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public string GetPatchFileName()
+		public string GetInstallerFileName()
 		{
-			return Path.GetFileName(SelectFileList());
+			return Path.GetFileName(SelectFileUrls());
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public string GetPatchFilePath()
+		public string GetInstallerFilePath()
 		{
-			return (string)CombinePaths(InstallDirectory, GetPatchFileName());
+			return (string)CombinePaths(InstallDirectory, GetInstallerFileName());
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool VerifyFiles()
@@ -233,7 +233,7 @@ namespace Updater
 		public partial class FileRecord
 		{
 			private string expectedHash;
-			private bool isRequired;
+			private bool isDownloaded;
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public FileRecord(string expectedHash)
@@ -252,14 +252,14 @@ namespace Updater
 				expectedHash = value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool GetIsRequired()
+			public bool GetIsDownloaded()
 			{
-				return isRequired;
+				return isDownloaded;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public void SetIsRequired(bool value)
+			public void SetIsDownloaded(bool value)
 			{
-				isRequired = value;
+				isDownloaded = value;
 			}
 		}
 	}
