@@ -95,7 +95,7 @@ namespace SyvoTor
                     }
                     else
                     {
-                        Invoke(new CloseCallback((this).Close));
+                        Invoke(new CloseCallback(Close));
                     }
                 }
                 else
@@ -105,21 +105,21 @@ namespace SyvoTor
             }
             catch ( Exception e )
             {
-                string _vAr_ = string.Format(
+                string pMessage = string.Format(
                     ResourceStrings.GetString(178),
                     e.Message,
                     e.StackTrace
                 );
 
-                this.Invoke(new MessageCallback(ShowErrorAndClose), new object[] { _vAr_ });
+                this.Invoke(new MessageCallback(ShowErrorAndClose), new object[] { pMessage });
             }
         }
 
-        private void ShowErrorAndClose(string e)
+        private void ShowErrorAndClose(string pMessage)
         {          
             Console.Beep();
 
-            logClient.WriteLog(LogState.Error, e);
+            logClient.WriteLog(LogState.Error, pMessage);
 
             global::System.Windows.Forms.MessageBox.Show(
                 this,
@@ -182,10 +182,10 @@ namespace SyvoTor
 
                 if (global::System.IO.File.Exists(updateManager.ApplicationPath))
                 {
-                    FileVersionInfo _fvi_ = FileVersionInfo.GetVersionInfo(updateManager.ApplicationPath);
+                    FileVersionInfo pVersionInfo = FileVersionInfo.GetVersionInfo(updateManager.ApplicationPath);
                     // The installed version is read from the executable's file version resource;
                     // when the file is missing CurrentVersion is left unset.
-                    updateManager.CurrentVersion = new global::System.Version(_fvi_.FileVersion);
+                    updateManager.CurrentVersion = new global::System.Version(pVersionInfo.FileVersion);
 
                     logClient.WriteLog(
                         String.Format(ResourceStrings.GetString(374), updateManager.ApplicationPath, updateManager.CurrentVersion)
@@ -278,32 +278,32 @@ namespace SyvoTor
             }
         }
 
-        private Task<string> StartDownload(string e)
+        private Task<string> StartDownload(string pUrl)
         {
             // The task only starts the asynchronous download and returns the URL at once; the file
             // is not complete when the task finishes, completion is handled by the
             // DownloadFileCompleted handler.
             return Task.Factory.StartNew(() => {
 
-                WebClient _webClient_ = new WebClient();
-                _webClient_.DownloadProgressChanged += new System.Net.DownloadProgressChangedEventHandler(OnDownloadProgressChanged);
+                WebClient pWebClient = new WebClient();
+                pWebClient.DownloadProgressChanged += new System.Net.DownloadProgressChangedEventHandler(OnDownloadProgressChanged);
                 // The handler is bound to this URL, which is also the key into ExpectedFiles, so
                 // the finished download can mark its own record.
-                _webClient_.DownloadFileCompleted += CreateDownloadCompletedHandler(e);
+                pWebClient.DownloadFileCompleted += CreateDownloadCompletedHandler(pUrl);
 
-                Uri uri = new Uri(e);
+                Uri uri = new Uri(pUrl);
 
                 // Define out file name
-                string _outpath_ = System.IO.Path.Combine(updateManager.InstallDirectory, global::System.IO.Path.GetFileName(e) );
+                string pOutPath = System.IO.Path.Combine(updateManager.InstallDirectory, global::System.IO.Path.GetFileName(pUrl) );
                             
-                _webClient_.DownloadFileAsync(uri, _outpath_);
+                pWebClient.DownloadFileAsync(uri, pOutPath);
 
-                return e;
+                return pUrl;
 
             });
         }
 
-        private global::System.ComponentModel.AsyncCompletedEventHandler CreateDownloadCompletedHandler(String e)
+        private global::System.ComponentModel.AsyncCompletedEventHandler CreateDownloadCompletedHandler(String pUrl)
         {
 
             return (sender, pEventArgs) =>
@@ -311,8 +311,6 @@ namespace SyvoTor
 
                 try
                 {
-                    string pFileName = e;
-
                     // A failed download is rethrown so it reaches the catch below and is shown to
                     // the user on the UI thread.
                     if (pEventArgs.Error != null)
@@ -327,7 +325,7 @@ namespace SyvoTor
                     bool pAllCompleted;
                     lock (updateManager.ExpectedFiles)
                     {
-                        updateManager.ExpectedFiles[pFileName].SetIsDownloaded(true);
+                        updateManager.ExpectedFiles[pUrl].SetIsDownloaded(true);
                         pAllCompleted = AllFilesCompleted();
                     }
 
@@ -343,13 +341,13 @@ namespace SyvoTor
                 }
                 catch (Exception err)
                 {
-                    string _vAr_ = String.Format(
+                    string pMessage = String.Format(
                          ResourceStrings.GetString(178),
                          err.Message,
                          err.StackTrace
                     );
 
-                    this.Invoke(new MessageCallback(ShowErrorAndClose), new object[] { _vAr_ });
+                    this.Invoke(new MessageCallback(ShowErrorAndClose), new object[] { pMessage });
                 }
             };
         }
@@ -369,7 +367,7 @@ namespace SyvoTor
 
         private bool ApplyUpdate()
         {
-            bool b_intoresult = false;
+            bool b_result = false;
          
             if (updateManager.VerifyFiles())
             {                        
@@ -382,7 +380,7 @@ namespace SyvoTor
                 {
                     logClient.WriteLog("[DEBUG_VALSABEX] - [INFO]:\"Lançando o gerenciador de instalação !\" >>> Função: [Xi2hkcRpE]");
 
-                    run_Installer();
+                    RunInstaller();
                 }
                 else if (updateManager.State == UpdateManager.UpdateState.Update)
                 {
@@ -392,7 +390,7 @@ namespace SyvoTor
 
                 // True is returned once files verified, even when State is neither Install nor
                 // Update, so callers skip launching the application themselves.
-                b_intoresult = true;
+                b_result = true;
 
                 logClient.WriteLog(ResourceStrings.GetString(1138));
 
@@ -406,10 +404,10 @@ namespace SyvoTor
                 logClient.WriteLog("[DEBUG_VALSABEX] - [INFO]: \"Versão do sistema atualizada !\" >>> Função: [Xi2hkcRpE] ");
             }
             
-            return b_intoresult;
+            return b_result;
         }
 
-        private void run_Installer()
+        private void RunInstaller()
         {
             Process.Start(new System.Diagnostics.ProcessStartInfo()
             {
@@ -424,83 +422,83 @@ namespace SyvoTor
         {
             foreach (KeyValuePair<String, UpdateManager.FileRecord> pFile in updateManager.ExpectedFiles)
             {
-                string pO, pN;
+                string pSource, pTarget;
 
-                pN = global::System.IO.Path.Combine(Application.StartupPath,
+                pTarget = global::System.IO.Path.Combine(Application.StartupPath,
                             global::System.IO.Path.GetFileName(pFile.Key)
                         );
 
-                pO = global::System.IO.Path.Combine(updateManager.InstallDirectory,
+                pSource = global::System.IO.Path.Combine(updateManager.InstallDirectory,
                         global::System.IO.Path.GetFileName(pFile.Key)
                     );
 
                 // Files move from the download folder into the application folder, with up to 5
                 // attempts per file.
-                ReplaceFile(pO, pN, 5);
+                ReplaceFile(pSource, pTarget, 5);
             }
         }
 
-        private void ReplaceFile(string e, string o, int ae)
+        private void ReplaceFile(string pSource, string pTarget, int pAttempts)
         {
-            string pBacRst = string.Empty;
-            bool b_hasExtensiveY = false;
+            string pBackupPath = string.Empty;
+            bool b_targetExists = false;
 
             do
             {
                 // Each attempt starts with the backup path equal to the target, so the rollback
                 // only moves something back when a file was actually renamed aside in this
                 // attempt.
-                pBacRst = o;
+                pBackupPath = pTarget;
 
-                b_hasExtensiveY = File.Exists(o);
+                b_targetExists = File.Exists(pTarget);
 
                 try
                 {
-                    if (b_hasExtensiveY)
+                    if (b_targetExists)
                     {
                         // The existing file is renamed to "<target>_exp" before the new one moves
                         // in, so a failed move can be rolled back by renaming it back.
-                        pBacRst = String.Format("{0}_exp", o);
+                        pBackupPath = String.Format("{0}_exp", pTarget);
 
-                        File.Move(o, pBacRst);
+                        File.Move(pTarget, pBackupPath);
                     }
 
                     // File.Move throws if the destination still exists, which is why the old file
                     // has to be moved aside first.
-                    File.Move(e, o);
+                    File.Move(pSource, pTarget);
 
-                    if (b_hasExtensiveY)
+                    if (b_targetExists)
                     {
-                        File.Delete(pBacRst);
+                        File.Delete(pBackupPath);
                     }
 
                     // Setting the remaining attempts to zero ends the loop after the first
                     // success.
-                    ae = 0;                  
+                    pAttempts = 0;                  
                     
                 }
-                catch (Exception shferr)
+                catch (Exception)
                 {
                     /* Rollback this operation */                
 
                     try
                     {
-                        if (b_hasExtensiveY)
+                        if (b_targetExists)
                         {
-                           File.Move(pBacRst, o);
+                           File.Move(pBackupPath, pTarget);
                          }
                     }
-                    catch (Exception shfbrerr) { }
+                    catch (Exception) { }
 
                     // Each failure uses up one attempt; with 5 attempts and 2000 ms sleeps a
                     // locked file is retried for about 10 seconds before the failure is logged and
                     // thrown, so the update is shown as failed and the application not started.
-                    ae--;
+                    pAttempts--;
                     
-                    if (ae == 0)
+                    if (pAttempts == 0)
                     {
                         logClient.WriteLog(
-                            String.Format("[DEBUG_VALSABEX] - [ERRO]:Falha \"{0}\" ao atualizar componente >>> Função: [XpCLxDiUlA]", e)
+                            String.Format("[DEBUG_VALSABEX] - [ERRO]:Falha \"{0}\" ao atualizar componente >>> Função: [XpCLxDiUlA]", pSource)
                         );
                         throw;
                     }
@@ -510,18 +508,18 @@ namespace SyvoTor
                     Thread.Sleep(2000);
                 }
 
-            } while (ae > 0);
+            } while (pAttempts > 0);
         }
 
-        private void OnDownloadProgressChanged(Object e, DownloadProgressChangedEventArgs o)
+        private void OnDownloadProgressChanged(Object sender, DownloadProgressChangedEventArgs pEventArgs)
         {
             // BytesReceived is multiplied by 100 before dividing so the integer division keeps
             // whole percents, e.g. 512 of 2048 bytes gives 51200 / 2048 = 25. When
             // TotalBytesToReceive is unknown the WebClient reports -1, so the percentage is then
             // left at zero.
-            int _prc_percentage_ = o.TotalBytesToReceive > 0 ? (int)((o.BytesReceived * 100) / o.TotalBytesToReceive) : 0;
+            int pPercentage = pEventArgs.TotalBytesToReceive > 0 ? (int)((pEventArgs.BytesReceived * 100) / pEventArgs.TotalBytesToReceive) : 0;
             // Invoke the class to show the current progress
-            UpdateProgress(_prc_percentage_, 100, String.Format(SyvoTor.Properties.Resources.GetTextSeven(), _prc_percentage_));
+            UpdateProgress(pPercentage, 100, String.Format(SyvoTor.Properties.Resources.GetTextSeven(), pPercentage));
         }
 
         private void UpdateProgress(int fCurrentValue, int fMaxValue, string fDescription)
@@ -565,7 +563,7 @@ namespace SyvoTor
                     pProc.Kill();
                 }
             }
-            catch (Exception e){}
+            catch (Exception){}
         }
 
         private static Process FindRunningProcess() {
