@@ -33,7 +33,7 @@ namespace Updater
 		public UpdateManager()
 		{
 			ExpectedFiles = new Dictionary<string, FileRecord>();
-			InstallDirectory = (string)CombinePaths(GetSpecialFolderPath(Environment.SpecialFolder.LocalApplicationData), "SyvoTor");
+			InstallDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SyvoTor");
 			ApplicationPath = Config.GetValue("ApplicationPath", Path.Combine(GetExecutableDirectory(), "RaportProcess.exe"));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -44,12 +44,12 @@ namespace Updater
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsBetaApplication()
 		{
-			return ((string)ToUpperText(ApplicationPath)).StartsWith("BETA");
+			return ApplicationPath.ToUpper().StartsWith("BETA");
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void LoadConfiguration()
 		{
-			string text = (string)ReadRegistrySetting(new RegHKCU(), "", "Github_token", "");
+			string text = new RegHKCU().GetSetting("", "Github_token", "");
 			WebClient webClient = new WebClient();
 			bool flag = !string.IsNullOrWhiteSpace(text);
 			if (flag)
@@ -84,7 +84,7 @@ namespace Updater
 			if (flag)
 			{
 				array = FullFileUrls.Split(new char[] { ',' });
-				array2 = (string[])SplitText(FullFileHashes, new char[] { ',' });
+				array2 = FullFileHashes.Split(new char[] { ',' });
 				State = State == UpdateState.SelfUpdate ? State : UpdateState.Install;
 			}
 			else
@@ -159,14 +159,14 @@ namespace Updater
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string GetInstallerFilePath()
 		{
-			return (string)CombinePaths(InstallDirectory, GetInstallerFileName());
+			return Path.Combine(InstallDirectory, GetInstallerFileName());
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool VerifyFiles()
 		{
 			foreach (KeyValuePair<string, FileRecord> keyValuePair in ExpectedFiles)
 			{
-				string strB = ComputeFileHash(Path.Combine(InstallDirectory, (string)GetFileNameText(keyValuePair.Key)));
+				string strB = ComputeFileHash(Path.Combine(InstallDirectory, Path.GetFileName(keyValuePair.Key)));
 				bool flag = !string.Equals(keyValuePair.Value.GetExpectedHash(), strB, StringComparison.InvariantCultureIgnoreCase);
 				if (flag)
 				{
@@ -190,36 +190,6 @@ namespace Updater
 				stringBuilder.Append(array[num].ToString("x2"));
 			}
 			return stringBuilder.ToString();
-		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetSpecialFolderPath(Environment.SpecialFolder folder)
-		{
-			return Environment.GetFolderPath(folder);
-		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object ToUpperText(object text)
-		{
-			return ((string)text).ToUpper();
-		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object ReadRegistrySetting(object registry, object section, object key, object defaultValue)
-		{
-			return ((RegistryHelper)registry).GetSetting((string)section, (string)key, (string)defaultValue);
-		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object SplitText(object text, object separators)
-		{
-			return ((string)text).Split((char[])separators);
-		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object CombinePaths(object first, object second)
-		{
-			return Path.Combine((string)first, (string)second);
-		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetFileNameText(object path)
-		{
-			return Path.GetFileName((string)path);
 		}
 
 		internal enum UpdateState
