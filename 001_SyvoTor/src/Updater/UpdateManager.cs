@@ -51,8 +51,7 @@ namespace Updater
 		{
 			string text = new RegHKCU().GetSetting("", "Github_token", "");
 			WebClient webClient = new WebClient();
-			bool flag = !string.IsNullOrWhiteSpace(text);
-			if (flag)
+			if (!string.IsNullOrWhiteSpace(text))
 			{
 				webClient.Headers.Add("Authorization", text);
 			}
@@ -61,15 +60,13 @@ namespace Updater
 			RequiredVersion = new Version(stringDic["version"]);
 			FullFileUrls = stringDic["install_installer_x64"];
 			FullFileHashes = stringDic["install_files_x64"];
-			bool flag5 = stringDic.ContainsKey("install_installer_x64_new_ver");
-			if (flag5)
+			if (stringDic.ContainsKey("install_installer_x64_new_ver"))
 			{
 				PatchVersion = new Version(stringDic["install_installer_x64_new_ver"]);
 				PatchFileUrls = stringDic["install_installer_x64_new"];
 				PatchFileHashes = stringDic["install_files_x64_new"];
 			}
-			bool flag7 = stringDic.ContainsKey("install_self_update") && stringDic["install_self_update"] == "True";
-			if (flag7)
+			if (stringDic.ContainsKey("install_self_update") && stringDic["install_self_update"] == "True")
 			{
 				State = UpdateState.SelfUpdate;
 			}
