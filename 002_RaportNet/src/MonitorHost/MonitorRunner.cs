@@ -41,7 +41,6 @@ namespace MonitorHost
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		public static bool IsSingleInstance()
 		{
 			return Shell.GetProcessCount(Process.GetCurrentProcess().ProcessName) == 1;
