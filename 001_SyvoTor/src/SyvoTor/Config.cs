@@ -27,7 +27,7 @@ namespace SyvoTor
 			System.Configuration.Configuration vConfigFile = ConfigurationManager.OpenExeConfiguration( ConfigurationUserLevel.None );
 			if ( DoesExist( pKey ) )
 			{
-				( ( KeyValueConfigurationElement ) vConfigFile.AppSettings.Settings[pKey] ).Value = pNewValue;
+				vConfigFile.AppSettings.Settings[pKey].Value = pNewValue;
 			}
 			else
 			{
